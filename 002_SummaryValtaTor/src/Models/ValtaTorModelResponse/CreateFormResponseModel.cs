@@ -1,0 +1,10 @@
+namespace Summary.ValtaTor.Models.ValtaTorModelResponse
+{
+    /// <summary>
+    /// Reply for form creation.
+    /// </summary>
+    public class CreateFormResponseModel : ValtaTorBaseResponse
+    {
+        public FormModel result { get; set; }
+    }
+}
