@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
+using OrchardCore.Workflows;
 using Summary.ValtaTor.Services;
 using Summary.ValtaTor.Settings;
 using OrchardCore.DisplayManagement.Handlers;
@@ -20,6 +21,7 @@ namespace Summary.ValtaTor
         {
             
             //Services
+            services.AddScoped<HttpRequestClient>();
             services.AddScoped<ICashflowService, CashflowService>();
             services.AddScoped<IFormService,FormService>();
             services.AddScoped<IPotentialsService, PotentialsService>();

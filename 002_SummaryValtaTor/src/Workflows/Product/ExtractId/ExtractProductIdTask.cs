@@ -63,7 +63,7 @@ namespace Summary.ValtaTor.Workflows.Product.ExtractId
                 string value = workflowContext.GetInputOrDefault(Value.Expression);
 
                 // Any exception from the lookup leads to the Failed outcome.
-                long product_id = await _product.GetIdAsync(field: field, value: value);
+                long product_id = await _product.GetIdAsync(field: field, value: value, host: null, username: null, userKey: null);
                 // The indexer overwrites an existing entry, so running the step again replaces the
                 // earlier id.
                 workflowContext.Input[Key.Expression] = product_id;

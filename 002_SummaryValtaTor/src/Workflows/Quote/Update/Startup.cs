@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using OrchardCore.Modules;
 using OrchardCore.Workflows.Helpers;
-using Summary.ValtaTor.BaseTasks;
 
 namespace Summary.ValtaTor.Workflows.Quote.Update
 {

@@ -1,0 +1,25 @@
+namespace Summary.ValtaTor.Models.Workflows.Organization.Create
+{
+    /// <summary>
+    /// The details of a new organization.
+    /// </summary>
+    public class CreateOrganizationRequestDto
+    {
+        public string AccountName { get; set; }
+        public string Phone { get; set; }
+        public string SICCode { get; set; }
+        public string WebSite { get; set; }
+        public string Fax { get; set; }
+        public string TickerSymbol { get; set; }
+        public string OtherPhone { get; set; }
+        public string Email1 { get; set; }
+        public string Email2 { get; set; }
+        public string BillStreet { get; set; }
+        public string BillCity { get; set; }
+        public string BillState { get; set; }
+        public string BillCode { get; set; }
+        public string BillCountry { get; set; }
+        public string BillPoBox { get; set; }
+        public string Description { get; set; }
+    }
+}
