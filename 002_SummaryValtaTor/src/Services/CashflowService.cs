@@ -78,7 +78,7 @@ namespace Summary.ValtaTor.Services
 
             var body = new
             {
-                element_type = "Cashflow4You",
+                elementType = "Cashflow4You",
                 element = properties
             };
 

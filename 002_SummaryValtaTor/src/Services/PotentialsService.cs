@@ -94,13 +94,13 @@ namespace Summary.ValtaTor.Services
                 element = model.ExProperties
             };
 
-            await _client.SendPostRequestAsync<ValtaTorBaseResponse>($"{model.HostAddress}/modules/LorbelioVT/ws/API/V2/vtiger/default/create", body, new KeyValuePair<string, string>("Authorization", $"Basic {token}"), "application/json");
+            await _client.SendPostRequestAsync<ValtaTorBaseResponse>($"{model.HostAddress}/modules/LorbelioVT/ws/API/V2/vtiger/default/revise", body, new KeyValuePair<string, string>("Authorization", $"Basic {token}"), "application/json");
         }
 
 
         /// <summary>
-        /// Throws NotFoundException when nothing is deserialized, and returns null when the result
-        /// list is empty.
+        /// Throws NotFoundException when nothing is deserialized, and returns null when the reply
+        /// holds no record.
         /// </summary>
         private async Task<PotentialsModel> GetDetailsByIdAsync(string hostAddress, string token, string id)
         {
@@ -109,7 +109,7 @@ namespace Summary.ValtaTor.Services
             if (response == null)
                 throw new NotFoundException("Invoice Not Found");
 
-            return response.Result.FirstOrDefault();
+            return response.Result;
         }
 
     }

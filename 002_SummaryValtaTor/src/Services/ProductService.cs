@@ -74,8 +74,8 @@ namespace Summary.ValtaTor.Services
         }
 
         /// <summary>
-        /// Fills blank connection values from settings, reads the current product, and then writes
-        /// the id, name and assigned user into ExProperties. No request is sent from this method.
+        /// Fills blank connection values from settings, reads the current product, writes the id,
+        /// name and assigned user into ExProperties, and sends them to the revise endpoint.
         /// </summary>
         public async Task UpdateAsync(UpdateProductRequestInfo model)
         {
@@ -104,6 +104,13 @@ namespace Summary.ValtaTor.Services
             model.ExProperties.Add("id", $"14x{model.Id}");
             model.ExProperties.Add("productname", model.ProductName ?? "");
             model.ExProperties.Add("assigned_user_id", model.Assigned_User_Id ?? "");
+
+            var response = await _client.SendPostRequestAsync<ValtaTorBaseResponse>(model.HostAddress + "/modules/LorbelioVT/ws/API/V2/vtiger/default/revise", new { element = model.ExProperties }, new KeyValuePair<string, string>("Authorization", "Basic " + auth), "application/json");
+
+            if (response == null || !response.Success)
+            {
+                throw new System.NotImplementedException("Exception when updating a product.");
+            }
         }
 
         /// <summary>
@@ -121,12 +128,12 @@ namespace Summary.ValtaTor.Services
 
             string token = GenerateToken(model.UserName, model.UserKey);
 
-            var response = await _client.SendPostRequestAsync<ProductModel>(
+            var response = await _client.SendPostRequestAsync<ProductDetailsResponseModel>(
                                                                             model.HostAddress + "/modules/LorbelioVT/ws/API/V2/vtiger/default/retrieve?id=14x" + model.ProductId,
                                                                             new KeyValuePair<string, string>("Authorization", "Basic " + token)
                                                                             );
 
-            return response;
+            return response.Result;
         }
         public async Task<bool> IsExistAsync(string filter)
         {

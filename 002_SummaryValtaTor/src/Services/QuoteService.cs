@@ -95,10 +95,10 @@ namespace Summary.ValtaTor.Services
             // ExProperties must be non-null and must not already hold any of these keys, or Add
             // throws. Null values are sent as empty strings.
             model.ExProperties.Add("subject", model.Subject ?? "");
-            model.ExProperties.Add("contact_id", model.AccountId ?? "");
-            model.ExProperties.Add("invoicestatus", model.QuoteStage ?? "");
+            model.ExProperties.Add("account_id", model.AccountId ?? "");
+            model.ExProperties.Add("quotestage", model.QuoteStage ?? "");
             model.ExProperties.Add("assigned_user_id", model.Assigned_User_Id ?? "");
-            model.ExProperties.Add("ship_city", model.Bill_Street ?? "");
+            model.ExProperties.Add("bill_street", model.Bill_Street ?? "");
             model.ExProperties.Add("ship_street", model.Ship_Street ?? "");
             var body = new
             {

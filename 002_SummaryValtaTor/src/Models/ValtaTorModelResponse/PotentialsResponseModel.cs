@@ -3,10 +3,10 @@ using System.Collections.Generic;
 namespace Summary.ValtaTor.Models.ValtaTorModelResponse
 {
     /// <summary>
-    /// Query reply that lists sales opportunities.
+    /// Reply holding a single sales opportunity.
     /// </summary>
     public class PotentialsResponseModel : ValtaTorBaseResponse
     {
-        public IList<PotentialsModel> Result { get; set; }
+        public PotentialsModel Result { get; set; }
     }
 }

@@ -230,7 +230,7 @@ namespace Summary.ValtaTor.Workflows.Task.Invoice.Create
                 string code = $"{string.Format(InvoiceItemFormat, i)}.{ProductCodeDetailsInfo}";
                 // This lookup runs outside the try block, so an exception here propagates instead
                 // of producing the "Failed" outcome.
-                long productId = await _product.GetIdAsync("product_no", code, hostAddress, userName, userKey);
+                long productId = await _product.GetIdAsync("product_no", workflowContext.GetInputOrDefault(code), hostAddress, userName, userKey);
 
                 details.Add(new InvoiceDetailsRequestInfo
                 {
