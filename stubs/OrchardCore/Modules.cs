@@ -38,10 +38,6 @@ namespace OrchardCore.Modules
     [AttributeUsage(AttributeTargets.Assembly)]
     public class ModuleAttribute : FeatureAttribute
     {
-        public string Author { get; set; }
-
-        public string Website { get; set; }
-
         public string Version { get; set; }
     }
 

@@ -39,8 +39,6 @@ namespace OrchardCore.Workflows.Models
     public class WorkflowExecutionContext
     {
         public IDictionary<string, object> Input { get; } = new Dictionary<string, object>();
-
-        public IDictionary<string, object> Output { get; } = new Dictionary<string, object>();
     }
 
     /// <summary>
