@@ -71,14 +71,7 @@ namespace OrchardCore.Environment.Shell
         public async Task<IList<IDisplayResult>> UpdateEditorAsync<TModel>(TModel model, JObject values, string groupId = "")
         {
             using var scope = Services.CreateScope();
-            var context = new BuildEditorContext(new JsonModelUpdater(values), groupId);
-            var results = new List<IDisplayResult>();
-            foreach (var driver in scope.ServiceProvider.GetServices<IDisplayDriver<TModel>>())
-            {
-                results.Add(await driver.UpdateEditorAsync(model, context));
-            }
-
-            return results;
+            return await UpdateEditorAsync(scope.ServiceProvider, model, values, groupId);
         }
 
         /// <summary>
@@ -101,13 +94,20 @@ namespace OrchardCore.Environment.Shell
             using var scope = Services.CreateScope();
             var activity = scope.ServiceProvider.GetServices<IActivity>().SingleOrDefault(a => a.Name == name)
                 ?? throw new ArgumentException($"No activity is registered under the name '{name}'.", nameof(name));
-            var context = new BuildEditorContext(new JsonModelUpdater(fields));
-            foreach (var driver in scope.ServiceProvider.GetServices<IDisplayDriver<IActivity>>())
+            await UpdateEditorAsync(scope.ServiceProvider, activity, fields, "");
+            return await activity.ExecuteAsync(workflowContext, new ActivityContext { Activity = activity });
+        }
+
+        private static async Task<IList<IDisplayResult>> UpdateEditorAsync<TModel>(IServiceProvider services, TModel model, JObject values, string groupId)
+        {
+            var context = new BuildEditorContext(new JsonModelUpdater(values), groupId);
+            var results = new List<IDisplayResult>();
+            foreach (var driver in services.GetServices<IDisplayDriver<TModel>>())
             {
-                await driver.UpdateEditorAsync(activity, context);
+                results.Add(await driver.UpdateEditorAsync(model, context));
             }
 
-            return await activity.ExecuteAsync(workflowContext, new ActivityContext { Activity = activity });
+            return results;
         }
 
         private void Enable(string id)

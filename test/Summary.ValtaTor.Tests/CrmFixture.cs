@@ -38,9 +38,18 @@ namespace Summary.ValtaTor.Tests
             Address = _crm.Urls.First();
             Store = _crm.Services.GetRequiredService<CrmStore>();
 
-            Host = new ShellHost(typeof(Startup).Assembly);
-            SignIn(Host, "Administrator");
-            await Host.UpdateSiteSettingsAsync(JObject.FromObject(new { HostAddress = Address, UserName, Password, UserKey }), "ValtaTor");
+            Host = await HostWithSettingsAsync(new { HostAddress = Address, UserName, Password, UserKey });
+        }
+
+        /// <summary>
+        /// The module with all its features, its CRM settings saved by an administrator.
+        /// </summary>
+        public static async Task<ShellHost> HostWithSettingsAsync(object settings)
+        {
+            var host = new ShellHost(typeof(Startup).Assembly);
+            SignIn(host, "Administrator");
+            await host.UpdateSiteSettingsAsync(JObject.FromObject(settings), "ValtaTor");
+            return host;
         }
 
         public async Task DisposeAsync()
@@ -63,9 +72,14 @@ namespace Summary.ValtaTor.Tests
         /// Saves the task's fields through its editor and runs it on the workflow; returns its
         /// outcome.
         /// </summary>
-        public async Task<string> RunAsync(WorkflowExecutionContext workflow, string task, object fields)
+        public Task<string> RunAsync(WorkflowExecutionContext workflow, string task, object fields)
         {
-            var result = await Host.RunActivityAsync(task, JObject.FromObject(fields), workflow);
+            return RunAsync(Host, workflow, task, fields);
+        }
+
+        public static async Task<string> RunAsync(ShellHost host, WorkflowExecutionContext workflow, string task, object fields)
+        {
+            var result = await host.RunActivityAsync(task, JObject.FromObject(fields), workflow);
             return Assert.Single(result.Outcomes);
         }
 

@@ -1,9 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Newtonsoft.Json.Linq;
-using OrchardCore.Environment.Shell;
 using OrchardCore.Mvc.Utilities;
-using OrchardCore.Workflows.Models;
 using Summary.ValtaTor.Workflows;
 using Xunit;
 
@@ -17,19 +14,6 @@ namespace Summary.ValtaTor.Tests
         public RuleTests(CrmFixture crm)
         {
             _crm = crm;
-        }
-
-        private async Task<ShellHost> HostWithSettingsAsync(object settings)
-        {
-            var host = new ShellHost(typeof(Startup).Assembly);
-            CrmFixture.SignIn(host, "Administrator");
-            await host.UpdateSiteSettingsAsync(JObject.FromObject(settings), "ValtaTor");
-            return host;
-        }
-
-        private static async Task<string> RunAsync(ShellHost host, WorkflowExecutionContext workflow, string task, object fields)
-        {
-            return Assert.Single((await host.RunActivityAsync(task, JObject.FromObject(fields), workflow)).Outcomes);
         }
 
         [Fact]
@@ -55,12 +39,12 @@ namespace Summary.ValtaTor.Tests
         [Fact]
         public async Task BlankTaskCredentialsFallBackToTheSettingsAndGivenOnesAreUsed()
         {
-            var unset = await HostWithSettingsAsync(new { HostAddress = _crm.Address });
+            var unset = await CrmFixture.HostWithSettingsAsync(new { HostAddress = _crm.Address });
             var workflow = CrmFixture.Workflow(new { Title = "Fallback" });
             var exProperties = new { ticket_title = "Title" };
 
-            Assert.Equal("Failed", await RunAsync(unset, workflow, "CreateFormInValtaTorTask", new { ElementType = "Requests", Prefix = "A", ExProperties = exProperties }));
-            Assert.Equal("Done", await RunAsync(unset, workflow, "CreateFormInValtaTorTask", new { UserName = CrmFixture.UserName, UserKey = CrmFixture.UserKey, ElementType = "Requests", Prefix = "B", ExProperties = exProperties }));
+            Assert.Equal("Failed", await CrmFixture.RunAsync(unset, workflow, "CreateFormInValtaTorTask", new { ElementType = "Requests", Prefix = "A", ExProperties = exProperties }));
+            Assert.Equal("Done", await CrmFixture.RunAsync(unset, workflow, "CreateFormInValtaTorTask", new { UserName = CrmFixture.UserName, UserKey = CrmFixture.UserKey, ElementType = "Requests", Prefix = "B", ExProperties = exProperties }));
             Assert.Equal("Failed", await _crm.RunAsync(workflow, "CreateFormInValtaTorTask", new { UserKey = "wrong-key", ElementType = "Requests", Prefix = "C", ExProperties = exProperties }));
             Assert.Equal("Done", await _crm.RunAsync(workflow, "CreateFormInValtaTorTask", new { ElementType = "Requests", Prefix = "D", ExProperties = exProperties }));
             Assert.Equal(2, _crm.Store.Find("Requests", "ticket_title", "Fallback").Count);
@@ -69,11 +53,11 @@ namespace Summary.ValtaTor.Tests
         [Fact]
         public async Task ATaskWhoseCrmCallIsRefusedEndsInFailed()
         {
-            var host = await HostWithSettingsAsync(new { HostAddress = _crm.Address, CrmFixture.UserName, Password = "wrong", UserKey = "wrong" });
+            var host = await CrmFixture.HostWithSettingsAsync(new { HostAddress = _crm.Address, CrmFixture.UserName, Password = "wrong", UserKey = "wrong" });
             var workflow = CrmFixture.Workflow(new { Company = "Refused Co" });
 
-            Assert.Equal("Failed", await RunAsync(host, workflow, "CheckOrganizationIsExistTask", new { Key = "accountname", Value = "Company" }));
-            Assert.Equal("Failed", await RunAsync(host, workflow, "CreateOrganizationTask", new { ResponseKey = "Org", AccountName = "Company" }));
+            Assert.Equal("Failed", await CrmFixture.RunAsync(host, workflow, "CheckOrganizationIsExistTask", new { Key = "accountname", Value = "Company" }));
+            Assert.Equal("Failed", await CrmFixture.RunAsync(host, workflow, "CreateOrganizationTask", new { ResponseKey = "Org", AccountName = "Company" }));
             Assert.Empty(_crm.Store.Find("Accounts", "accountname", "Refused Co"));
         }
 
