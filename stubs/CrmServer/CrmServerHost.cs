@@ -29,9 +29,9 @@ namespace CrmServer
             builder.Services.AddSingleton<CrmStore>();
             var app = builder.Build();
 
-            var user = app.Configuration["User"] ?? "admin";
-            var password = app.Configuration["Password"] ?? "admin-password";
-            var key = app.Configuration["Key"] ?? "admin-key";
+            var user = app.Configuration["User"];
+            var password = app.Configuration["Password"];
+            var key = app.Configuration["Key"];
             var store = app.Services.GetRequiredService<CrmStore>();
 
             app.Use(async (context, next) =>
@@ -78,15 +78,9 @@ namespace CrmServer
                 return Ok(id.Substring(id.IndexOf('x') + 1));
             });
 
-            app.MapMethods(Api + "/default/query", new[] { "GET", "POST" }, async (HttpRequest request) =>
+            app.MapGet(Api + "/default/query", (HttpRequest request) =>
             {
-                string text = request.Query["query"];
-                if (text == null && request.HasFormContentType)
-                {
-                    text = (await request.ReadFormAsync())["query"];
-                }
-
-                var query = CrmQuery.Parse(text);
+                var query = CrmQuery.Parse(request.Query["query"]);
                 if (query == null)
                 {
                     return Fail("QUERY_SYNTAX_ERROR", "The query could not be parsed.");
@@ -129,13 +123,11 @@ namespace CrmServer
                 return ReviseRecord(store, await ReadObjectAsync(request));
             });
 
-            app.MapMethods(Api + "/default/retrieve", new[] { "GET", "POST" }, (HttpRequest request) =>
+            app.MapPost(Api + "/default/retrieve", (HttpRequest request) =>
             {
                 var record = store.Retrieve(request.Query["id"]);
                 return record == null ? Fail("RECORD_NOT_FOUND", "No record has this id.") : Ok(record);
             });
-
-            app.Map(Api + "/{**operation}", () => Fail("UNKNOWN_OPERATION", "This operation is not provided.", 404));
 
             return app;
         }

@@ -38,14 +38,13 @@ namespace OrchardCore.Environment.Shell
         private readonly ISiteService _siteService = new SiteService();
 
         /// <summary>
-        /// Enables the given features of the module, or all that its manifest declares when none
-        /// is given.
+        /// Enables all the features that the module's manifest declares.
         /// </summary>
-        public ShellHost(Assembly module, params string[] features)
+        public ShellHost(Assembly module)
         {
             _module = module;
             _declared = module.GetCustomAttributes<FeatureAttribute>().ToDictionary(f => f.Id);
-            foreach (var id in features.Length == 0 ? _declared.Keys.ToArray() : features)
+            foreach (var id in _declared.Keys)
             {
                 Enable(id);
             }
@@ -54,8 +53,6 @@ namespace OrchardCore.Environment.Shell
         }
 
         public ShellSettings Settings { get; } = new ShellSettings();
-
-        public IReadOnlyList<string> EnabledFeatures => _enabled;
 
         public IServiceProvider Services { get; private set; }
 
@@ -95,7 +92,7 @@ namespace OrchardCore.Environment.Shell
             var activity = scope.ServiceProvider.GetServices<IActivity>().SingleOrDefault(a => a.Name == name)
                 ?? throw new ArgumentException($"No activity is registered under the name '{name}'.", nameof(name));
             await UpdateEditorAsync(scope.ServiceProvider, activity, fields, "");
-            return await activity.ExecuteAsync(workflowContext, new ActivityContext { Activity = activity });
+            return await activity.ExecuteAsync(workflowContext, new ActivityContext());
         }
 
         private static async Task<IList<IDisplayResult>> UpdateEditorAsync<TModel>(IServiceProvider services, TModel model, JObject values, string groupId)
@@ -121,12 +118,7 @@ namespace OrchardCore.Environment.Shell
             // provided by this host itself.
             if (!_declared.TryGetValue(id, out var feature))
             {
-                if (id.StartsWith("OrchardCore.", StringComparison.Ordinal))
-                {
-                    return;
-                }
-
-                throw new ArgumentException($"The module declares no feature '{id}'.", nameof(id));
+                return;
             }
 
             _enabled.Add(id);

@@ -1,8 +1,6 @@
 // Stand-in for OrchardCore (not served by the package registry): site settings kept in memory,
 // entities with typed sections, the shell and the database accessor, written from this module's
 // calls.
-using System;
-using System.Data.Common;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
@@ -85,7 +83,6 @@ namespace OrchardCore.Environment.Shell
     /// </summary>
     public class ShellSettings
     {
-        public string Name { get; set; } = "Default";
     }
 
     public interface IShellHost
@@ -104,7 +101,6 @@ namespace OrchardCore.Data
     /// </summary>
     public interface IDbConnectionAccessor
     {
-        DbConnection CreateConnection();
     }
 
     /// <summary>
@@ -112,9 +108,5 @@ namespace OrchardCore.Data
     /// </summary>
     public class NoDbConnectionAccessor : IDbConnectionAccessor
     {
-        public DbConnection CreateConnection()
-        {
-            throw new NotSupportedException("This host runs without a database.");
-        }
     }
 }

@@ -2,7 +2,6 @@
 // context, expressions, editors and registration, written from this module's calls.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -46,7 +45,6 @@ namespace OrchardCore.Workflows.Models
     /// </summary>
     public class ActivityContext
     {
-        public IActivity Activity { get; set; }
     }
 
     /// <summary>
@@ -91,22 +89,14 @@ namespace OrchardCore.Workflows.Services
     }
 
     /// <summary>
-    /// Evaluates an expression as plain text converted to its type; this host has no template
-    /// language.
+    /// Evaluates an expression as its plain text; this host has no template language, and the
+    /// module's expressions are all text.
     /// </summary>
     public class PlainExpressionEvaluator : IWorkflowExpressionEvaluator
     {
         public Task<T> EvaluateAsync<T>(WorkflowExpression<T> expression, WorkflowExecutionContext workflowContext)
         {
-            var text = expression?.Expression;
-            if (typeof(T) == typeof(string))
-            {
-                return Task.FromResult((T)(object)text);
-            }
-
-            return Task.FromResult(string.IsNullOrWhiteSpace(text)
-                ? default
-                : (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(text));
+            return Task.FromResult((T)(object)expression?.Expression);
         }
     }
 }
