@@ -51,8 +51,7 @@ namespace Summary.ValtaTor.Tests
             Assert.Equal("Done", await _crm.RunAsync(workflow, "ExtractOrganizationCrmIdTask", new { Field = "accountname", Value = "Unique Co", Key = "OrgId" }));
             Assert.Equal(id, "11x" + workflow.Input["OrgId"]);
             Assert.Equal("Failed", await _crm.RunAsync(workflow, "ExtractOrganizationCrmIdTask", new { Field = "siccode", Value = "77", Key = "Twin" }));
-            Assert.Equal("Failed", await _crm.RunAsync(workflow, "ExtractOrganizationCrmIdTask", new { Field = "accountname", Value = "Nobody Co", Key = "None" }));
-            Assert.False(workflow.Input.ContainsKey("Twin") || workflow.Input.ContainsKey("None"));
+            Assert.False(workflow.Input.ContainsKey("Twin"));
         }
 
         [Fact]

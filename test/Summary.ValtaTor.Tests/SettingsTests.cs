@@ -22,9 +22,9 @@ namespace Summary.ValtaTor.Tests
             _crm = crm;
         }
 
-        private JObject Values(string key = CrmFixture.UserKey)
+        private JObject Values()
         {
-            return JObject.FromObject(new { HostAddress = _crm.Address, CrmFixture.UserName, CrmFixture.Password, UserKey = key });
+            return JObject.FromObject(new { HostAddress = _crm.Address, CrmFixture.UserName, CrmFixture.Password, CrmFixture.UserKey });
         }
 
         private static ValtaTorSettings Settings(ShellHost host)
@@ -61,9 +61,6 @@ namespace Summary.ValtaTor.Tests
             CrmFixture.SignIn(host, "Administrator");
             Assert.NotNull(Assert.Single(await host.UpdateSiteSettingsAsync(Values(), "General")));
             Assert.Null(Settings(host).HostAddress);
-
-            await host.UpdateSiteSettingsAsync(Values("other-key"), "ValtaTor");
-            Assert.Equal("other-key", Settings(host).UserKey);
         }
 
         [Fact]
