@@ -33,8 +33,7 @@ namespace OrchardCore.Environment.Shell
     public class ShellHost : IShellHost
     {
         private readonly Assembly _module;
-        private readonly Dictionary<string, FeatureAttribute> _declared;
-        private readonly List<string> _enabled = new List<string>();
+        private readonly HashSet<string> _enabled;
         private readonly ISiteService _siteService = new SiteService();
 
         /// <summary>
@@ -43,12 +42,9 @@ namespace OrchardCore.Environment.Shell
         public ShellHost(Assembly module)
         {
             _module = module;
-            _declared = module.GetCustomAttributes<FeatureAttribute>().ToDictionary(f => f.Id);
-            foreach (var id in _declared.Keys)
-            {
-                Enable(id);
-            }
-
+            // The features' dependencies are either declared here too or, like
+            // OrchardCore.Workflows, provided by this host itself.
+            _enabled = module.GetCustomAttributes<FeatureAttribute>().Select(f => f.Id).ToHashSet();
             Build();
         }
 
@@ -105,27 +101,6 @@ namespace OrchardCore.Environment.Shell
             }
 
             return results;
-        }
-
-        private void Enable(string id)
-        {
-            if (_enabled.Contains(id))
-            {
-                return;
-            }
-
-            // A dependency that the module doesn't declare, such as OrchardCore.Workflows, is
-            // provided by this host itself.
-            if (!_declared.TryGetValue(id, out var feature))
-            {
-                return;
-            }
-
-            _enabled.Add(id);
-            foreach (var dependency in feature.Dependencies ?? Array.Empty<string>())
-            {
-                Enable(dependency);
-            }
         }
 
         private void Build()
