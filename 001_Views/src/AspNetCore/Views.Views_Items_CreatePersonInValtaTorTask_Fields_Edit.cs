@@ -52,8 +52,8 @@ namespace AspNetCore
             EndWriteAttribute();
             WriteLiteral(@">
           <optgroup label=""اطلاعات شخص"">
-            <option selected value=""{0a35dbfc-bc94-472f-97cd-05dc3abac1ed}"">First Name</option>
-            <option value=""{4af70ab3-d601-48f7-9fc9-5404f1092fa8}"">Last Name</option>
+            <option value=""{0a35dbfc-bc94-472f-97cd-05dc3abac1ed}"">First Name</option>
+            <option selected value=""{4af70ab3-d601-48f7-9fc9-5404f1092fa8}"">Last Name</option>
           </optgroup>
         </select></li>
     </ul>
