@@ -60,7 +60,7 @@ namespace Summary.ValtaTor
             /// <summary>
             /// This value ends in ";", and the string is used exactly as written.
             /// </summary>
-            internal const string CreateOrganization = ValtaTor + ".CreateOrganizationTask;";
+            internal const string CreateOrganization = ValtaTor + ".CreateOrganizationTask";
             internal const string UpdatePerson = ValtaTor + ".UpdatePersonTask";
             internal const string UpdateOrganization = ValtaTor + ".UpdateOrganizationTask";
             internal const string ExtractProductId = ValtaTor + ".ExtractProductIdTask";

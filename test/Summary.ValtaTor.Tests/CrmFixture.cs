@@ -20,8 +20,8 @@ namespace Summary.ValtaTor.Tests
     public class CrmFixture : IAsyncLifetime
     {
         public const string UserName = "admin";
-        public const string Password = "secret";
-        public const string UserKey = "key123";
+        public const string Password = "se&cret+1";
+        public const string UserKey = "key#1&2";
 
         private WebApplication _crm;
 

@@ -97,6 +97,9 @@ namespace Summary.ValtaTor.Tests
             Assert.Equal("Karimi", _crm.Field(id, "lastname"));
             Assert.Equal("Tabriz", _crm.Field(id, "mailingcity"));
             Assert.Equal("Sales", _crm.Field(id, "department"));
+
+            var byPassword = await CrmFixture.HostWithSettingsAsync(new { HostAddress = _crm.Address, CrmFixture.UserName, CrmFixture.Password });
+            Assert.Equal("Done", await CrmFixture.RunAsync(byPassword, workflow, "CreatePersonInValtaTorTask", new { ResponseKey = "Person", FirstName = "First", LastName = "Last" }));
         }
 
         [Fact]

@@ -35,6 +35,9 @@ namespace Summary.ValtaTor.Tests
 
             Assert.Equal("Failed", await CrmFixture.RunAsync(host, workflow, "CheckOrganizationIsExistTask", new { Key = "accountname", Value = "Company" }));
             Assert.Equal("Failed", await CrmFixture.RunAsync(host, workflow, "CreateOrganizationTask", new { ResponseKey = "Org", AccountName = "Company" }));
+            Assert.Equal("Failed", await CrmFixture.RunAsync(host, workflow, "CreateQuoteInValtaTorTask", new { Subject = "Company" }));
+            Assert.Equal("Failed", await CrmFixture.RunAsync(host, workflow, "CreatePotentialsInValtaTorTask", new { PotentialName = "Company" }));
+            Assert.Equal("Failed", await CrmFixture.RunAsync(host, workflow, "UpdatePotentialsInValtaTorTask", new { Id = "Company", PotentialName = "Company", ClosingDate = "2027-01-31", SalesStage = "Closed Won", AssignedUserId = "19x1" }));
             Assert.Empty(_crm.Store.Find("Accounts", "accountname", "Refused Co"));
         }
 

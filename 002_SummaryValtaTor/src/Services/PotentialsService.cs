@@ -50,7 +50,10 @@ namespace Summary.ValtaTor.Services
                 element = model.ExProperties
             };
 
-            await _client.SendPostRequestAsync<ValtaTorBaseResponse>($"{model.HostAddress}/modules/LorbelioVT/ws/API/V2/vtiger/default/create", body, new KeyValuePair<string, string>("Authorization", $"Basic {token}"), "application/json");
+            var response = await _client.SendPostRequestAsync<ValtaTorBaseResponse>($"{model.HostAddress}/modules/LorbelioVT/ws/API/V2/vtiger/default/create", body, new KeyValuePair<string, string>("Authorization", $"Basic {token}"), "application/json");
+
+            if (response == null || !response.Success)
+                throw new System.NotImplementedException();
         }
 
         public async Task UpdateAsync(UpdatePotentialsRequestInfo model)
@@ -94,7 +97,10 @@ namespace Summary.ValtaTor.Services
                 element = model.ExProperties
             };
 
-            await _client.SendPostRequestAsync<ValtaTorBaseResponse>($"{model.HostAddress}/modules/LorbelioVT/ws/API/V2/vtiger/default/revise", body, new KeyValuePair<string, string>("Authorization", $"Basic {token}"), "application/json");
+            var response = await _client.SendPostRequestAsync<ValtaTorBaseResponse>($"{model.HostAddress}/modules/LorbelioVT/ws/API/V2/vtiger/default/revise", body, new KeyValuePair<string, string>("Authorization", $"Basic {token}"), "application/json");
+
+            if (response == null || !response.Success)
+                throw new System.NotImplementedException();
         }
 
 

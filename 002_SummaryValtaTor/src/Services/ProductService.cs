@@ -167,8 +167,9 @@ namespace Summary.ValtaTor.Services
             userKey = string.IsNullOrWhiteSpace(userKey) ? _settings.UserKey : userKey;
 
             // The field name cannot be quoted, so it is filtered down to letters, digits and
-            // underscores. For example, "product code;" becomes "productcode".
-            var url = $"{host}/modules/LorbelioVT/ws/API/V2/vtiger/default/query?query=select * from Products where {SanitizeQueryField(field)} = '{SanitizeQueryValue(value)}';";
+            // underscores. For example, "product code;" becomes "productcode". The query text is
+            // URL-encoded, so a value holding &, # or + reaches the server whole.
+            var url = $"{host}/modules/LorbelioVT/ws/API/V2/vtiger/default/query?query={System.Uri.EscapeDataString($"select * from Products where {SanitizeQueryField(field)} = '{SanitizeQueryValue(value)}';")}";
             var headers = new KeyValuePair<string, string>("Authorization", "Basic " + GenerateToken(username, userKey));
 
             var response = await _client.SendGetRequestAsync<ProductResponseModel>(url, headers);

@@ -106,12 +106,18 @@ namespace Summary.ValtaTor.Services
                 details = model.ExProperties
             };
 
-            // The reply is neither stored nor checked here.
-            await _client.SendPostRequestAsync<ValtaTorBaseResponse>(
+            // A missing reply or one with Success false throws, so a refused create is not taken
+            // for a created quote.
+            var response = await _client.SendPostRequestAsync<ValtaTorBaseResponse>(
                 model.HostAddress + "/modules/LorbelioVT/ws/API/V2/vtiger/extended/createinventory",
                 body,
                 new KeyValuePair<string, string>("Authorization", "Basic " + token),
                 "application/json");
+
+            if (response == null || !response.Success)
+            {
+                throw new System.NotImplementedException();
+            }
         }
 
         /// <summary>
@@ -128,7 +134,7 @@ namespace Summary.ValtaTor.Services
             _lorbelioVtClient.ApplyAuthenticate();
             var response = await _lorbelioVtClient.Client.GetAsync<CrmObjectResponse>(request);
 
-            if (response.Success)
+            if (response != null && response.Success)
             {
                 if (response.Result.Count == 0 || response.Result.Count > 1)
                 {

@@ -3,6 +3,7 @@ using RestSharp;
 using RestSharp.Authenticators;
 using Summary.ValtaTor.Models.ValtaTorModelResponse;
 using Summary.ValtaTor.Settings;
+using System;
 using System.Threading.Tasks;
 
 namespace Summary.ValtaTor.Services
@@ -42,8 +43,9 @@ namespace Summary.ValtaTor.Services
         public async Task<string> GetTokenAsync()
         {
             // Uses the user key when one is set; otherwise it logs in with the user name and
-            // password.
-            var queryParameters = string.IsNullOrWhiteSpace(_settings.UserKey) ? $"login={_settings.UserName}&password={_settings.Password}" : $"key={_settings.UserKey}";
+            // password. Each value is URL-encoded, so reserved characters such as & or + reach the
+            // server as typed.
+            var queryParameters = string.IsNullOrWhiteSpace(_settings.UserKey) ? $"login={Uri.EscapeDataString(_settings.UserName)}&password={Uri.EscapeDataString(_settings.Password)}" : $"key={Uri.EscapeDataString(_settings.UserKey)}";
 
             var request = new RestRequest($"{_settings.HostAddress}/modules/LorbelioVT/ws/index.php?module=Auth&{queryParameters}", Method.POST);
 

@@ -7,7 +7,7 @@ namespace Summary.ValtaTor.Workflows.Organization.Create
     /// <summary>
     /// The activity is registered only while the feature with this exact name is enabled.
     /// </summary>
-    [Feature("Summary.ValtaTor.CreateOrganizationTask;")]
+    [Feature("Summary.ValtaTor.CreateOrganizationTask")]
     public class Startup : StartupBase
     {
         public override void ConfigureServices(IServiceCollection services)

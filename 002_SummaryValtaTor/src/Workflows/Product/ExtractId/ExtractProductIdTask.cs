@@ -57,10 +57,9 @@ namespace Summary.ValtaTor.Workflows.Product.ExtractId
         {
             try
             {
-                // Field and Value are passed to GetInputOrDefault as raw expression text. The
-                // evaluator is not called here.
-                string field = workflowContext.GetInputOrDefault(Field.Expression);
-                string value = workflowContext.GetInputOrDefault(Value.Expression);
+                // Field and Value are evaluated first, then looked up in the workflow input.
+                string field = workflowContext.GetInputOrDefault(await _evaluator.EvaluateAsync(Field, workflowContext));
+                string value = workflowContext.GetInputOrDefault(await _evaluator.EvaluateAsync(Value, workflowContext));
 
                 // Any exception from the lookup leads to the Failed outcome.
                 long product_id = await _product.GetIdAsync(field: field, value: value, host: null, username: null, userKey: null);
