@@ -1,6 +1,8 @@
+using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
+using OrchardCore.Modules;
 using Summary.ValtaTor.Models.Workflows.Organization.Update;
 using Summary.ValtaTor.Services;
 using Xunit;
@@ -39,6 +41,9 @@ namespace Summary.ValtaTor.Tests
             Assert.Equal("Created Co", _crm.Field(id, "accountname"));
             Assert.Equal("021-1", _crm.Field(id, "phone"));
             Assert.Equal("Tehran", _crm.Field(id, "billcity"));
+
+            // The admin enables the feature by this id; the task is registered only under it.
+            Assert.Equal("Summary.ValtaTor.CreateOrganizationTask", typeof(Workflows.Organization.Create.Startup).GetCustomAttribute<FeatureAttribute>().Id);
         }
 
         [Fact]
