@@ -1,7 +1,7 @@
 namespace Summary.ValtaTor
 {
     /// <summary>
-    /// One line item of a quote; the lowercase names match the CRM's field names.
+    /// One line item of an invoice; the lowercase names match the CRM's field names.
     /// </summary>
     public class InvoiceDetailsRequestInfo
     {

@@ -57,9 +57,6 @@ namespace Summary.ValtaTor
             internal const string ExtractPersonCrmId = ValtaTor + ".ExtractPersonCrmIdTask";
             internal const string ExtractOrganizationCrmId = ValtaTor + ".ExtractOrganizationCrmIdTask";
             internal const string CreatePerson = ValtaTor + ".CreatePersonTask";
-            /// <summary>
-            /// This value ends in ";", and the string is used exactly as written.
-            /// </summary>
             internal const string CreateOrganization = ValtaTor + ".CreateOrganizationTask";
             internal const string UpdatePerson = ValtaTor + ".UpdatePersonTask";
             internal const string UpdateOrganization = ValtaTor + ".UpdateOrganizationTask";

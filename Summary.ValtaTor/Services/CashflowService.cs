@@ -85,11 +85,11 @@ namespace Summary.ValtaTor.Services
             // Basic auth uses the user key, not the password, as the secret.
             var token = GenerateToken(userName, userKey);
 
-            var document_info = await _client.SendPostRequestAsync<CreateCashflowResponseModel>(
+            var response = await _client.SendPostRequestAsync<CreateCashflowResponseModel>(
                 hostAddress + "/modules/LorbelioVT/ws/API/V2/vtiger/default/create",
                 body, new KeyValuePair<string, string>("Authorization", "Basic " + token), "application/json");
 
-            return document_info.Result;
+            return response.Result;
         }
     }
 }

@@ -28,18 +28,18 @@ namespace Summary.ValtaTor.Services
         public async Task UpdateExtendedPropertyAsync(string filter, string key, string field, string value)
         {
             var uri = _settings.HostAddress + "/modules/LorbelioVT/ws/API/V2/vtiger/default/revise";
-            var client = new RestRequest(uri, Method.POST);
+            var request = new RestRequest(uri, Method.POST);
             var parameter = new Dictionary<string, string> {
                 { "id" , filter + "x" + key},
                 { field  , value}
             };
-            client.AddJsonBody(JsonConvert.SerializeObject(new Dictionary<string, object>
+            request.AddJsonBody(JsonConvert.SerializeObject(new Dictionary<string, object>
             {
                 { "element" ,  parameter}
             }));
             // Authentication is applied to the shared client just before each request is sent.
             _client.ApplyAuthenticate();
-            var response = await _client.Client.PostAsync<ValtaTorBaseResponse>(client);
+            var response = await _client.Client.PostAsync<ValtaTorBaseResponse>(request);
             if (response == null)
                 throw new InvalidOperationException("Bad Request 404.");
             if (!response.Success)
@@ -49,12 +49,12 @@ namespace Summary.ValtaTor.Services
         public async Task<bool> IsExistAsync(string entity, string key, object value)
         {
             var uri = _settings.HostAddress + "/modules/LorbelioVT/ws/API/V2/vtiger/default/query";
-            var client = new RestRequest(uri, Method.GET);
+            var request = new RestRequest(uri, Method.GET);
             // Only the value is quoted and escaped; entity and key are inserted into the query as
             // given.
-            client.AddParameter("query", $"Select Count(*) from {entity} where {key} = '{EscapeQueryValue(value)}';");
+            request.AddParameter("query", $"Select Count(*) from {entity} where {key} = '{EscapeQueryValue(value)}';");
             _client.ApplyAuthenticate();
-            var response = await _client.Client.GetAsync<CountOfQueryResult>(client);
+            var response = await _client.Client.GetAsync<CountOfQueryResult>(request);
             // Assumes the count query returns at least one row; an empty result throws from
             // First().
             if (response.Success)
@@ -65,10 +65,10 @@ namespace Summary.ValtaTor.Services
         public async Task<string> GetIdAsync(string entity, string key, string value)
         {
             var uri = _settings.HostAddress + "/modules/LorbelioVT/ws/API/V2/vtiger/default/query";
-            var client = new RestRequest(uri, Method.GET);
-            client.AddParameter("query", $"Select id from {entity} where {key} = '{EscapeQueryValue(value)}';");
+            var request = new RestRequest(uri, Method.GET);
+            request.AddParameter("query", $"Select id from {entity} where {key} = '{EscapeQueryValue(value)}';");
             _client.ApplyAuthenticate();
-            var response = await _client.Client.GetAsync<PersonCrmObjectResponse>(client);
+            var response = await _client.Client.GetAsync<PersonCrmObjectResponse>(request);
 
             if (response.Success)
             {

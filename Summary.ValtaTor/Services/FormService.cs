@@ -48,7 +48,7 @@ namespace Summary.ValtaTor.Services
             var response = await _client.SendPostRequestAsync<CreateFormResponseModel>($"{model.HostAddress}/modules/LorbelioVT/ws/API/V2/vtiger/default/create", body, new KeyValuePair<string, string>("Authorization", $"Basic {token}"), "application/json");
 
             // Returns only the new record id from the create result.
-            return response.result.Id;
+            return response.Result.Id;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Summary.ValtaTor.Services
     /// </summary>
     public class ProductService : BaseService, IProductService
     {
-        #region Attribiutes
+        #region Attributes
 
         private readonly ValtaTorSettings _settings;
         private readonly IValtaTorClient _lorbelioVTClient;

@@ -26,12 +26,12 @@ namespace Summary.ValtaTor.Services
 
         #region Constructors
 
-        public QuoteService(IValtaTorClient pasrsVtClient,
+        public QuoteService(IValtaTorClient valtaTorClient,
                             HttpRequestClient client,
          IOptions<ValtaTorSettings> options)
         {
             _client = client;
-            _lorbelioVtClient = pasrsVtClient;
+            _lorbelioVtClient = valtaTorClient;
             _settings = options.Value;
         }
 

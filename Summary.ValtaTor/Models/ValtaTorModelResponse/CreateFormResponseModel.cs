@@ -5,6 +5,6 @@ namespace Summary.ValtaTor.Models.ValtaTorModelResponse
     /// </summary>
     public class CreateFormResponseModel : ValtaTorBaseResponse
     {
-        public FormModel result { get; set; }
+        public FormModel Result { get; set; }
     }
 }

@@ -62,10 +62,10 @@ namespace Summary.ValtaTor.Workflows.Product.ExtractId
                 string value = workflowContext.GetInputOrDefault(await _evaluator.EvaluateAsync(Value, workflowContext));
 
                 // Any exception from the lookup leads to the Failed outcome.
-                long product_id = await _product.GetIdAsync(field: field, value: value, host: null, username: null, userKey: null);
+                long productId = await _product.GetIdAsync(field: field, value: value, host: null, username: null, userKey: null);
                 // The indexer overwrites an existing entry, so running the step again replaces the
                 // earlier id.
-                workflowContext.Input[Key.Expression] = product_id;
+                workflowContext.Input[Key.Expression] = productId;
                 return Outcomes("Done");
             }
             catch (Exception e)

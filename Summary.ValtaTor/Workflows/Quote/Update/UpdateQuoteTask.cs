@@ -73,13 +73,13 @@ namespace Summary.ValtaTor.Workflows.Quote.Update
                 var extended = new Dictionary<string, string>();
                 foreach (var (key, value) in ExtendedValues)
                 {
-                    var x = workflowContext.GetInputOrDefault(
+                    var resolvedKey = workflowContext.GetInputOrDefault(
                         await _evaluator.EvaluateAsync(
                             new WorkflowExpression<string>(key),
                             workflowContext
                             )
                     );
-                    var y = workflowContext.GetInputOrDefault(
+                    var resolvedValue = workflowContext.GetInputOrDefault(
                         await _evaluator.EvaluateAsync(
                             new WorkflowExpression<string>(value),
                             workflowContext
@@ -87,7 +87,7 @@ namespace Summary.ValtaTor.Workflows.Quote.Update
                     );
                     // Different keys can resolve to the same name, and Add then throws; that sends
                     // the task to Failed without updating the quote.
-                    extended.Add(x,y);
+                    extended.Add(resolvedKey,resolvedValue);
                 }
                 // An empty dictionary is still sent when no extended values are configured.
                 await _quote.UpdateAsync(quoteId, extended);

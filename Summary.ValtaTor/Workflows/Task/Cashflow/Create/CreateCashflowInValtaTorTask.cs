@@ -201,12 +201,12 @@ namespace Summary.ValtaTor.Workflows.Task.Cashflow.Create
             {
                 // All seventeen values are positional, so their order must match the service
                 // signature exactly.
-                var cashflow_info = await _cashflow.CreateAsync(hostAddress, userName, userKey, password, subject, date, amount, payType, cashType, assignedUserId, invoiceId, transaction, currencyType, status, contactId, relation, source);
+                var cashflowInfo = await _cashflow.CreateAsync(hostAddress, userName, userKey, password, subject, date, amount, payType, cashType, assignedUserId, invoiceId, transaction, currencyType, status, contactId, relation, source);
 
                 // With an Output of "pay", later steps read "pay.Id" and "pay.Number"; the casing
                 // differs from the ".id" key written by the form task.
-                workflowContext.Input[Output.Expression + ".Id"] = cashflow_info.Id;
-                workflowContext.Input[Output.Expression + ".Number"] = cashflow_info.Cashflow4you_No;
+                workflowContext.Input[Output.Expression + ".Id"] = cashflowInfo.Id;
+                workflowContext.Input[Output.Expression + ".Number"] = cashflowInfo.Cashflow4you_No;
                 return Outcomes("Done");
             }
             catch (Exception e)

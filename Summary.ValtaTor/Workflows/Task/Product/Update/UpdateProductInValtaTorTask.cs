@@ -126,7 +126,7 @@ namespace Summary.ValtaTor.Workflows.Task.Product.Update
             catch (Exception e)
             {
                 // The failure is logged and routed to Failed, so the workflow continues.
-                _logger.LogError(e, $"{e.Message}");
+                _logger.LogError(e, e.Message);
                 return Outcomes("Failed");
             }
             

@@ -159,7 +159,7 @@ namespace Summary.ValtaTor.Workflows.Task.Quote.Create
             catch (Exception e)
             {
                 // The error is logged and the workflow continues down Failed instead of stopping.
-                _logger.LogError(e, $"{e.Message}");
+                _logger.LogError(e, e.Message);
                 return Outcomes("Failed");
             }
             
